@@ -46,18 +46,15 @@ public class GameTests
     public void CharacterWalksFacingTheWayHeld()
     {
         Play(Landed);
-        Then("keys RightArrow", "run 5");
-        Assert.Equal(-29.1, At("player").x, 3);
-        Assert.True(Flag("player", "caminar"));
-        Assert.False(Get<SpriteRenderer>("player").flipX);
-        Then("keys", "run 1");
-        Assert.False(Flag("player", "caminar"));
-        Then("keys LeftArrow", "run 5");
-        Assert.Equal(-31.1, At("player").x, 3);
-        Assert.True(Flag("player", "caminar"));
-        Assert.True(Get<SpriteRenderer>("player").flipX);
-        Then("keys", "run 1");
-        Assert.False(Flag("player", "caminar"));
+        foreach (var (key, x, flipped) in new[] { ("RightArrow", -29.1, false), ("LeftArrow", -31.1, true) })
+        {
+            Then("keys " + key, "run 5");
+            Assert.Equal(x, At("player").x, 3);
+            Assert.True(Flag("player", "caminar"));
+            Assert.Equal(flipped, Get<SpriteRenderer>("player").flipX);
+            Then("keys", "run 1");
+            Assert.False(Flag("player", "caminar"));
+        }
     }
 
     [Fact]
