@@ -153,10 +153,9 @@ public class Character : MonoBehaviour
         if (caminaYseVa == true)
         {
             topo1.transform.Translate(velTopo * Time.deltaTime, velTopo2 * Time.deltaTime, 0);
-            // At y >= -0.85 the vertical speed flips sign and the horizontal speed goes to 4. The
-            // sign flips again on every frame spent above that line, so the mole rises to it,
-            // turns back down and speeds off to the side.
-            if (topo1.transform.position.y >= -0.85)
+            // At y >= -0.85 while rising, the vertical speed flips sign once and the horizontal
+            // speed goes to 4, so the mole rises to it, turns back down and speeds off to the side.
+            if (topo1.transform.position.y >= -0.85 && velTopo2 > 0)
             {
                 velTopo2 = -velTopo2;
                 velTopo = 4;

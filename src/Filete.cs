@@ -46,10 +46,12 @@ public class Filete : MonoBehaviour {
     {
         if (other.gameObject.tag == "Fuego")
         {
-            // Runs on every frame of overlap, so extra repeating Contar calls pile up and count
-            // can climb faster than once per second; leaving the fire cancels them all and resets
-            // the count.
-            InvokeRepeating("Contar", 1.0f, 1.0f);
+            // Runs on every frame of overlap; only the first starts Contar, once a second, and
+            // leaving the fire cancels it and resets the count.
+            if (!IsInvoking("Contar"))
+            {
+                InvokeRepeating("Contar", 1.0f, 1.0f);
+            }
         }
     }
 

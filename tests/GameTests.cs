@@ -175,7 +175,11 @@ public class GameTests
         Assert.Equal(0, Get<Filete>("filete").count);
         Assert.False(Get<Filete>("filete").cocido);
         Assert.False(Flag("pollo", "comio"));
-        Then("stay filete Fuego", "run 45");
+        for (var frame = 1; frame <= 45; frame++)
+        {
+            Then("stay filete Fuego", "run 1");
+            Assert.Equal(frame > 40, Get<Filete>("filete").cocido);
+        }
         Assert.Equal("re2", Sprite("filete"));
         Then("enter filete pollo");
         Assert.False(Get<SpriteRenderer>("filete").enabled);

@@ -186,6 +186,8 @@ namespace UnityEngine
             Engine.pending.RemoveAll(p => p.script == this && p.method == methodName);
         }
 
+        public bool IsInvoking(string methodName) => Engine.pending.Any(p => p.script == this && p.method == methodName);
+
         public static void print(object message)
         {
             Console.WriteLine(message);
