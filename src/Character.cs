@@ -37,7 +37,7 @@ public class Character : MonoBehaviour
 
     private bool SoyTuHijo = false;
 
-    private bool bla = false;
+    private bool tieneKoso = false;
 
     private Vector3 posInicial;
 
@@ -170,10 +170,10 @@ public class Character : MonoBehaviour
             Koso.transform.parent = transform;
             Koso.transform.localPosition = new Vector3(0, 0, -1);
             print("got it");
-            bla = true;
+            tieneKoso = true;
         }
         // The first Space release arms the drop: contador 2 and SoyTuHijo true.
-        if (bla && Input.GetKeyUp(KeyCode.Space))
+        if (tieneKoso && Input.GetKeyUp(KeyCode.Space))
         {
             contador = 2;
             coso = false;
@@ -183,7 +183,7 @@ public class Character : MonoBehaviour
         // can be picked up again.
         if (contador == 2 && SoyTuHijo && Input.GetKey(KeyCode.Space))
         {
-            bla = false;
+            tieneKoso = false;
             SoyTuHijo = false;
             print("not got it");
             Koso.transform.parent = null;

@@ -20,7 +20,7 @@ public class Personaje : MonoBehaviour {
 
     private bool SoyTuHijo = false;
 
-    private bool bla = false;
+    private bool tieneKoso = false;
 
     /// <summary>
     /// topo1 is not used in this class.
@@ -56,9 +56,9 @@ public class Personaje : MonoBehaviour {
             Koso.transform.parent = transform;
             Koso.transform.localPosition = new Vector3(0, 0, -1);
             print("got it");
-            bla = true;
+            tieneKoso = true;
         }
-        if (bla && Input.GetKeyUp(KeyCode.Space))
+        if (tieneKoso && Input.GetKeyUp(KeyCode.Space))
         {
             contador = 2;
             coso = false;
@@ -66,7 +66,7 @@ public class Personaje : MonoBehaviour {
         }
         if (contador == 2 && SoyTuHijo && Input.GetKey(KeyCode.Space))
         {
-            bla = false;
+            tieneKoso = false;
             SoyTuHijo = false;
             print("not got it");
             Koso.transform.parent = null;
